@@ -1,0 +1,12 @@
+using System.Security.Principal;
+
+namespace ComLibraries
+{
+    /// <summary>
+    /// Holds no state or behaviour; only the parameterless constructor exists.
+    /// </summary>
+    public class NetTime
+    {
+        public NetTime() { }
+    }
+}
