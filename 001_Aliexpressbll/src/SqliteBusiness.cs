@@ -55,7 +55,7 @@ namespace Aliexpress.bll
                 {
                     LogTime = int.Parse(DateTime.Now.ToString("yyyyMMdd")),
                     LogMsg = "sqlite初始化异常",
-                    MsgType = DH.FC.Menu.MsgType.elog
+                    MsgType = LORDELIX.FC.Menu.MsgType.elog
                 });
                 #endregion
                 throw (new Exception("程序异常，请重新下载"));
@@ -70,7 +70,7 @@ namespace Aliexpress.bll
                 {
                     LogTime = int.Parse(DateTime.Now.ToString("yyyyMMdd")),
                     LogMsg = "sqlite查询用户信息异常",
-                    MsgType = DH.FC.Menu.MsgType.elog
+                    MsgType = LORDELIX.FC.Menu.MsgType.elog
                 });
                 #endregion
                 throw (new Exception("系统异常，请重新下载"));
@@ -96,7 +96,7 @@ namespace Aliexpress.bll
                 {
                     LogTime = int.Parse(DateTime.Now.ToString("yyyyMMdd")),
                     LogMsg = "sqlite初始化异常",
-                    MsgType = DH.FC.Menu.MsgType.elog
+                    MsgType = LORDELIX.FC.Menu.MsgType.elog
                 });
                 #endregion
                 throw (new Exception("程序异常，请重新下载"));

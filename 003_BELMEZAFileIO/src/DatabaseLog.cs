@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
+using DataOperator.SqlLite;
 
 namespace BELMEZA.FileIO
 {
@@ -9,6 +10,15 @@ namespace BELMEZA.FileIO
     {
         public static DataBaseLog Instrance { get { return _instrance; } }
         private static DataBaseLog _instrance = new DataBaseLog();
+        /// <summary>
+        /// 日志数据库 log.dat（当前目录，不存在时建立）及其日志表
+        /// </summary>
+        private SqliteHelper sqliteHelper = new SqliteHelper("log.dat", "Data Source=log.dat;Version=3;UTF8Encoding=True");
+        public DataBaseLog()
+        {
+            if (!sqliteHelper.CheckTableExist("TBLOG"))
+                sqliteHelper.ExecuteSQL("create table TBLOG(LogDate varchar(8),LogTime varchar(6),LogType int,LogMsg text)");
+        }
         /// <summary>
         /// 保存日志到数据库
         /// </summary>
@@ -23,7 +33,7 @@ namespace BELMEZA.FileIO
            string sql ="insert into TBLOG(LogDate,LogTime,LogType,LogMsg)values('"+DateTime.Now.ToString("yyyyMMdd")+"','"+DateTime.Now.ToString("HHmmss")+"',"+(int)logModel.MsgType+",'"+logMsg+"')"; 
             try
             {
-               LORDELIX.FC.SQLITE.SqliteHelper.Instrance.CmdSQL(sql);
+               sqliteHelper.ExecuteSQL(sql);
             }
             catch (Exception er)
             {
@@ -37,7 +47,7 @@ namespace BELMEZA.FileIO
             string sql = "select LogTime,LogType,LogMsg from TBLOG where LogDate=" + date;
             try
             {
-                DataSet ds = LORDELIX.FC.SQLITE.SqliteHelper.Instrance.GetDataSet(sql);
+                DataSet ds = sqliteHelper.GetDataset(sql);
                 List<LogModel> list = new List<LogModel>();
                 if (ds == null || ds.Tables.Count == 0) return list;
                 for (int i = 0; i < ds.Tables[0].Rows.Count; i++)

@@ -90,6 +90,22 @@ namespace DataOperator.SqlLite
             }
         }
 
+        /// <summary>
+        /// 执行select count(*)语句，返回行数
+        /// </summary>
+        public int getRowCount(string sql)
+        {
+            try
+            {
+                SQLiteCommand cmd = new SQLiteCommand(sql, sqliteConn);
+                return Convert.ToInt32(cmd.ExecuteScalar());
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("Sqlite 获取数据集错误：" + ex.Message);
+            }
+        }
+
         public bool Close()
         {
             try
