@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using DataBase;
+using DataBase.Mysql;
 using DataOperator.SqlLite;
 using Xunit;
 
@@ -35,6 +36,23 @@ namespace Tests
             var db = new SqliteHelper(":memory:", "Data Source=:memory:");
             var ex = Assert.Throws<Exception>(() => db.ExecuteSQL("insert into nowhere values(1)"));
             Assert.Contains("insert into nowhere values(1)", ex.Message);
+        }
+    }
+
+    public class MysqlHelperTests
+    {
+        [Fact]
+        public void QueriesTheConnectionsSchema()
+        {
+            Assert.Throws<Exception>(() => new MysqlHelper());
+            var db = new MysqlHelper(Aliexpress.bll.SqliteBusiness.instance().getLinkDB());
+            string email = Guid.NewGuid() + "@test.example";
+            Assert.Equal(1, db.ExecuteSQL("insert into priv_mode(email, modename) values('" + email + "', 'm')"));
+            Assert.Equal("m", db.GetDataset("select modename from priv_mode where email='" + email + "'").Tables[0].Rows[0][0]);
+            Assert.Empty(db.GetDataTable("select * from userinfo where email='" + email + "'").Rows);
+            Assert.True(db.CheckTableExist("priv_mode"));
+            Assert.False(db.CheckTableExist("TABLES"));
+            Assert.True(db.Close());
         }
     }
 
