@@ -34,5 +34,28 @@ namespace Tests
             Assert.Single(messages, m => m.Key == 0 && m.Value == "所有作业已完成");
             Assert.Single(messages, m => m.Key == -1 && m.Value == "job failed");
         }
+
+        [Fact]
+        public void ReportsWhileAnotherPoolIsStillRunning()
+        {
+            var started = new ManualResetEventSlim();
+            var release = new ManualResetEventSlim();
+            var slowDone = new ManualResetEventSlim();
+            var slow = new ThreadPools(1) { JobCount = 1 };
+            slow.JobOverEvent += (state, message) => { if (state == 0) slowDone.Set(); };
+            slow.AddJob(new ThreadPools.CJob { Job = o => { started.Set(); release.Wait(); } });
+            slow.Start();
+            Assert.True(started.Wait(10000));
+
+            var quickDone = new ManualResetEventSlim();
+            var quick = new ThreadPools(2) { JobCount = 1 };
+            quick.JobOverEvent += (state, message) => { if (state == 0) quickDone.Set(); };
+            quick.AddJob(new ThreadPools.CJob { Job = o => { } });
+            quick.Start();
+            bool reported = quickDone.Wait(10000);
+            release.Set();
+            Assert.True(reported);
+            Assert.True(slowDone.Wait(10000));
+        }
     }
 }

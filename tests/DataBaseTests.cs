@@ -71,6 +71,13 @@ namespace Tests
         }
 
         [Fact]
+        public void FailedQueryThrows()
+        {
+            var helper = DataBaseFactory.CreateFactory(DataBaseType.Excel2003, "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=book.xls;Extended Properties='Excel 8.0;HDR=Yes'");
+            Assert.Throws<Exception>(() => helper.GetDataBase("select * from [Sheet9$]"));
+        }
+
+        [Fact]
         public void OtherTypeGivesNull()
         {
             Assert.Null(DataBaseFactory.CreateFactory(DataBaseType.MySQL, "server=127.0.0.1"));

@@ -18,7 +18,8 @@ namespace Aliexpress.bll
             Stream stream = myAssembly.GetManifestResourceStream(app + ".config.xml");
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            xmlDoc.Load(stream);
+            using (stream)
+                xmlDoc.Load(stream);
 
             XmlNode configNodes = xmlDoc.SelectSingleNode("/config");
             if (configNodes != null)

@@ -50,9 +50,9 @@ namespace ComLibraries
         int _threadcount = 5;
         private int _jobcount;
         /// <summary>
-        /// Static, so the running-job count is shared by every pool instance in the process.
+        /// Running-job count of this pool instance.
         /// </summary>
-        private static int jobrun = 0;
+        private int jobrun = 0;
         public int AddJob(CJob job)
         {
             lock (lck)
@@ -76,7 +76,7 @@ namespace ComLibraries
             }
         }
         /// <summary>
-        /// Static lock shared across all instances; guards joblist, jobrun and JobCount.
+        /// Static lock shared across all instances; guards each pool's joblist, jobrun and JobCount.
         /// </summary>
         private static object lck = new object();
         private void ThreadRun(object obj)

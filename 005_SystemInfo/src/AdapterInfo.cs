@@ -30,6 +30,8 @@ namespace SystemInfo
                     key += mo["MacAddress"].ToString()+"|";
                 mo.Dispose();
             }
+            moc.Dispose();
+            mc.Dispose();
 
             return key;
         }

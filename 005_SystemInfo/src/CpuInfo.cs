@@ -20,8 +20,8 @@ namespace SystemInfo
             foreach (System.Management.ManagementObject mo in moc)
             {
                 // One "|"-terminated ID per processor, in the order WMI returns them, so the
-                // string changes if that order changes.
-                CpuInfo += mo.Properties["ProcessorId"].Value.ToString()+"|";
+                // string changes if that order changes. A processor that reports no ID adds "|" alone.
+                CpuInfo += System.Convert.ToString(mo.Properties["ProcessorId"].Value)+"|";
             }
 
             return CpuInfo;

@@ -28,6 +28,8 @@ namespace SystemInfo
                     // give the same text twice.
                     diskKey += (string)(mo.Properties["Model"].Value)+"|";
             }
+            moc.Dispose();
+            mc.Dispose();
 
             return diskKey;
         }

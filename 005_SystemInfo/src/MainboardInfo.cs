@@ -22,12 +22,15 @@ namespace SystemInfo
                           new ManagementObjectSearcher("select * from Win32_baseboard");
             // Only the first baseboard reported is used; the loop stops after reading its serial
             // number.
-            foreach (ManagementObject mb in mbIndex.Get())
+            ManagementObjectCollection mbs = mbIndex.Get();
+            foreach (ManagementObject mb in mbs)
             {
-                result = mb["SerialNumber"].ToString();
+                result = System.Convert.ToString(mb["SerialNumber"]);
                 break;
             }
-            // An empty string comes back when WMI reports no baseboard.
+            mbs.Dispose();
+            mbIndex.Dispose();
+            // An empty string comes back when WMI reports no baseboard or no serial number.
             return result;
         }
 

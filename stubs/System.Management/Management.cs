@@ -38,8 +38,10 @@ namespace System.Management
         public void Dispose() { }
     }
 
-    public class ManagementObjectCollection : List<ManagementObject>
+    public class ManagementObjectCollection : List<ManagementObject>, IDisposable
     {
+        public void Dispose() { }
+
         internal ManagementObjectCollection(IEnumerable<ManagementObject> objects) : base(objects) { }
 
         internal static ManagementObjectCollection Of(string className)
@@ -121,8 +123,10 @@ namespace System.Management
         public ManagementException(string message) : base(message) { }
     }
 
-    public class ManagementClass
+    public class ManagementClass : IDisposable
     {
+        public void Dispose() { }
+
         private readonly string path;
 
         public ManagementClass(string path)
@@ -136,8 +140,10 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
+        public void Dispose() { }
+
         private readonly string query;
 
         public ManagementObjectSearcher(string queryString)

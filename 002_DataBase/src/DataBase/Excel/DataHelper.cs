@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Data.OleDb;
 
@@ -63,14 +64,15 @@ namespace DataBase.Excel
                     Connect.Open();
                 }
                 // The connection must be an OleDbConnection, or this cast throws. That exception
-                // is swallowed by the empty catch below.
+                // reaches the caller, like any other, through the catch below.
                 OleDbDataAdapter sqladap = new OleDbDataAdapter(sqltext, (OleDbConnection) Connect);
                 ds = new DataSet();
 
                 sqladap.Fill(ds);
             }
-            catch
+            catch (Exception ex)
             {
+                throw new Exception("Excel 获取数据集错误：" + ex.Message);
             }
             finally
             {
