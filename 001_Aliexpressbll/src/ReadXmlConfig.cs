@@ -29,8 +29,8 @@ namespace Aliexpress.bll
                 string downloadurl = configNodes.SelectSingleNode("version/downloadurl").InnerText;
                 try
                 {
-                    string weburrent = DownloadHelper.DownloadString(versionurl);
-                    if (current.Trim().ToLower() != weburrent.Trim().ToLower())
+                    string webcurrent = DownloadHelper.DownloadString(versionurl);
+                    if (current.Trim().ToLower() != webcurrent.Trim().ToLower())
                     {
                         MessageBox.Show("您目前使用的版本不是最新版，请您去【" + downloadurl + "】更新");
                         return false;
@@ -47,11 +47,11 @@ namespace Aliexpress.bll
                 regexDict.Add("line", configNodes.SelectSingleNode("regex/line").InnerText.Trim());
                 regexDict.Add("count", configNodes.SelectSingleNode("regex/count").InnerText.Trim());
                 regexDict.Add("keywords", configNodes.SelectSingleNode("regex/keywords").InnerText.Trim());
-                XmlNodeList batchoutpoutdisplay = configNodes.SelectNodes("batch/col");
-                for (int i = 0; i < batchoutpoutdisplay.Count; i++)
+                XmlNodeList batchoutputdisplay = configNodes.SelectNodes("batch/col");
+                for (int i = 0; i < batchoutputdisplay.Count; i++)
                 {
                     string cname = "batch_col_" + i;
-                    regexDict.Add(cname, batchoutpoutdisplay[i].InnerText.Trim());
+                    regexDict.Add(cname, batchoutputdisplay[i].InnerText.Trim());
                 }
                 regexDict.Add("batch_url", configNodes.SelectSingleNode("batch/url").InnerText.Trim());
                 regexDict.Add("batch_regex", configNodes.SelectSingleNode("batch/regex").InnerText.Trim());

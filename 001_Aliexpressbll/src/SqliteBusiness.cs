@@ -21,11 +21,11 @@ namespace Aliexpress.bll
             sqlitehelper = new SqliteHelper(new string[] { "keyword.dat", @"Data Source=keyword.dat;Version=3; New=False;UTF8Encoding=True" });
         }
 
-        private static SqliteBusiness _instace = new SqliteBusiness();
+        private static SqliteBusiness _instance = new SqliteBusiness();
 
         public static SqliteBusiness instance()
         {
-            return SqliteBusiness._instace;
+            return SqliteBusiness._instance;
         }
 
         private static string EscapeSql(string value)
@@ -61,8 +61,8 @@ namespace Aliexpress.bll
                 throw (new Exception("程序异常，请重新下载"));
             }
             string sql = "select keyvalue from sysinfo where keyname='" + EscapeSql(keyname) + "'";
-            DataSet dt = sqlitehelper.GetDataset(sql);
-            if (dt == null || dt.Tables.Count == 0 || dt.Tables[0].Rows.Count == 0)
+            DataSet ds = sqlitehelper.GetDataset(sql);
+            if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
                 #region [记录]
 
@@ -76,8 +76,7 @@ namespace Aliexpress.bll
                 throw (new Exception("系统异常，请重新下载"));
             }
 
-            string strValue = dt.Tables[0].Rows[0][0].ToString();
-            return strValue;
+            return ds.Tables[0].Rows[0][0].ToString();
         }
         #endregion
 

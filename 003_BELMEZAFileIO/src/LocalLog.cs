@@ -35,7 +35,7 @@ namespace BELMEZA.FileIO
                 /// <summary>
                 /// 檢查資料夾確認存在
                 /// </summary>
-                CheckDirectorExist(path);
+                CheckDirectoryExist(path);
                 /// <summary>
                 /// 先將檔案刪除，在重新建立包含內文的檔案 
                 /// </summary>
@@ -67,7 +67,7 @@ namespace BELMEZA.FileIO
                 /// <summary>
                 /// 檢查資料夾確認存在
                 /// </summary>
-                CheckDirectorExist(path);
+                CheckDirectoryExist(path);
                 // A missing file returns an empty string instead of throwing.
                 if (!File.Exists(path))
                     return "";
@@ -93,7 +93,7 @@ namespace BELMEZA.FileIO
                 /// <summary>
                 /// 檢查資料夾確認存在
                 /// </summary>
-                CheckDirectorExist(path);
+                CheckDirectoryExist(path);
                 // Append creates the file when it is missing, so one file collects a whole day's
                 // entries.
                 using (FileStream fs = new FileStream(path, FileMode.Append, FileAccess.Write))
@@ -120,7 +120,7 @@ namespace BELMEZA.FileIO
                 /// <summary>
                 /// 檢查資料夾確認存在
                 /// </summary>
-                CheckDirectorExist(path);
+                CheckDirectoryExist(path);
                 // Unlike ReadLine, a missing file throws here rather than returning an empty list.
                 using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
                 {
@@ -178,7 +178,7 @@ namespace BELMEZA.FileIO
         /// 建立資料夾
         /// </summary>
         /// <param name="filepath"></param>
-        private void CheckDirectorExist(string filepath)
+        private void CheckDirectoryExist(string filepath)
         {
             // A bare file name gives an empty directory, which is skipped and not created.
             string dirPath = Path.GetDirectoryName(filepath);

@@ -72,7 +72,7 @@ namespace ComLibraries
                 t.IsBackground = true;
                 ts.MyThread = t;
                 ts.State = 0;
-                t.Start((object)i);
+                t.Start(i);
             }
         }
         /// <summary>
@@ -95,7 +95,7 @@ namespace ComLibraries
                             // lock; loop back and re-check.
                             continue;
                         }
-                        job = joblist[0] as CJob;
+                        job = joblist[0];
                         joblist.RemoveAt(0);
                         jobrun += 1;
                         this.JobCount -= 1;
