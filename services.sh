@@ -14,7 +14,7 @@ create database if not exists aliexpress;
 create user if not exists 'aliexpress'@'127.0.0.1' identified by 'aliexpress';
 grant all on aliexpress.* to 'aliexpress'@'127.0.0.1';
 SQL
-mysql aliexpress < 001_Aliexpressbll/schema.sql
+mysql aliexpress < Aliexpress.bll/schema.sql
 if ! curl -sf -x http://127.0.0.1:8089 http://timeservice.example/time.php >/dev/null; then
     (setsid python3 stubs/web/server.py 8089 >/dev/null 2>&1 &)
     for i in $(seq 20); do curl -sf -x http://127.0.0.1:8089 http://timeservice.example/time.php >/dev/null && break; sleep 0.5; done

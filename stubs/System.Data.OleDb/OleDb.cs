@@ -1,5 +1,5 @@
 // Stand-in for System.Data.OleDb with the Jet/ACE Excel providers, which are Windows-only. It holds only
-// what 002_DataBase calls: OleDbConnection as an IDbConnection (State, Open, Close) and
+// what DataBase calls: OleDbConnection as an IDbConnection (State, Open, Close) and
 // OleDbDataAdapter(sql, connection).Fill(DataSet). Fill reads the workbook that the connection string's
 // Data Source names (.xls and .xlsx) with ExcelDataReader, and puts the sheet named in
 // "select * from [Sheet1$]" into a table, its first row as the column names (HDR=Yes).

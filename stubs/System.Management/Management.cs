@@ -1,5 +1,5 @@
 // Stand-in for System.Management (WMI), which is Windows-only. It holds only the members that
-// 005_SystemInfo calls, and answers the WMI classes that 005 asks for from this Linux machine:
+// SystemInfo calls, and answers the WMI classes that it asks for from this Linux machine:
 // Win32_Processor from /proc/cpuinfo, Win32_DiskDrive from /sys/block, Win32_NetworkAdapterConfiguration
 // from /sys/class/net and Win32_baseboard from /sys/class/dmi. A source that is missing or unreadable
 // lists no object.
@@ -151,7 +151,7 @@ namespace System.Management
             query = queryString;
         }
 
-        // Only "select * from <class>" queries, as 005 sends them.
+        // Only "select * from <class>" queries, as SystemInfo sends them.
         public ManagementObjectCollection Get()
         {
             string[] words = query.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);

@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-# Stand-in for the two web servers that 001_Aliexpressbll calls: the version server (config.xml's
+# Stand-in for the two web servers that Aliexpress.bll calls: the version server (config.xml's
 # version/url) and the time service (Until.getCurrentDateTime). An HTTP server on 127.0.0.1 that the
 # code reaches through the http_proxy setting: a path ending in time.php answers the current local
 # time (yyyy-MM-dd HH:mm:ss); any other path is served from published/ beside this file, which holds
